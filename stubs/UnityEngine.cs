@@ -57,7 +57,6 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             Component component = (Component)Activator.CreateInstance(type);
-            component.name = name;
             component.gameObject = this;
             components.Add(component);
             return component;
