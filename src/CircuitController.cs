@@ -132,7 +132,7 @@ public class CircuitController : MonoBehaviour {
         //Si se carga gira la rueda
         if (isLoading)
         {
-            goRuedaLoading.transform.rotation = Quaternion.Euler(new Vector3(0, 0, Time.deltaTime * 10000));
+            goRuedaLoading.transform.Rotate(new Vector3(0, 0, Time.deltaTime * 10000));
         }
         
         //Si Bicileta va recta entonces muestro animacion pedaleo sino hago invisible

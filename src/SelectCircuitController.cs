@@ -31,7 +31,7 @@ public class SelectCircuitController : MonoBehaviour {
             UnityManager.GetActiveUnityManager.LoadSceneMute("MenuPrincipal");
         }
         //Si se carga gira la rueda
-        goRuedaLoading.transform.rotation = Quaternion.Euler(new Vector3(0, 0, Time.deltaTime * 10000));
+        goRuedaLoading.transform.Rotate(new Vector3(0, 0, Time.deltaTime * 10000));
     }
 
     public void pulsoBack()

@@ -129,6 +129,12 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
+        public void Rotate(Vector3 eulers)
+        {
+            Vector3 angles = rotation.eulerAngles;
+            rotation.eulerAngles = new Vector3(angles.x + eulers.x, angles.y + eulers.y, angles.z + eulers.z);
+        }
+
         public Transform GetChild(int index)
         {
             return children[index];

@@ -166,10 +166,13 @@ public class MenuTests : GameTest
         Assert.Equal("01:05", circuits.txtBestTime2.text);
         Assert.Equal("1", circuits.txtPosition2.text);
 
+        Engine.Frame();
+        float angle = circuits.goRuedaLoading.transform.rotation.eulerAngles.z;
         circuits.pulsoCircuito(3);
         Assert.True(circuits.goLoading.activeSelf);
         circuits.pulsoBack();
         Play("key escape");
+        Assert.NotEqual(angle, circuits.goRuedaLoading.transform.rotation.eulerAngles.z);
         Assert.Equal("Circuito_3", Scene);
         Assert.Equal(3, GlobalVars.gameCircuit);
     }
