@@ -376,13 +376,13 @@ public class CircuitController : MonoBehaviour {
 
         //Pinto los radios de las ruedas
         //----------------------------------------
-        Material[] temp_0 = ciclistaPlayer.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Renderer>().materials;
-        temp_0[2] = bikeRadiusMaterialList[GlobalVars.playerBike];
-        ciclistaPlayer.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Renderer>().materials = temp_0;
+        Material[] firstWheelMaterials = ciclistaPlayer.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Renderer>().materials;
+        firstWheelMaterials[2] = bikeRadiusMaterialList[GlobalVars.playerBike];
+        ciclistaPlayer.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<Renderer>().materials = firstWheelMaterials;
         //----------------------------------------
-        Material[] temp_1 = ciclistaPlayer.transform.GetChild(0).transform.GetChild(1).transform.GetChild(0).GetComponent<Renderer>().materials;
-        temp_1[2] = bikeRadiusMaterialList[GlobalVars.playerBike];
-        ciclistaPlayer.transform.GetChild(0).transform.GetChild(1).transform.GetChild(0).GetComponent<Renderer>().materials = temp_1;
+        Material[] secondWheelMaterials = ciclistaPlayer.transform.GetChild(0).transform.GetChild(1).transform.GetChild(0).GetComponent<Renderer>().materials;
+        secondWheelMaterials[2] = bikeRadiusMaterialList[GlobalVars.playerBike];
+        ciclistaPlayer.transform.GetChild(0).transform.GetChild(1).transform.GetChild(0).GetComponent<Renderer>().materials = secondWheelMaterials;
     }
     /// <summary>
     /// Only the checkpoint at lastCheckPoint stays active. The flag is set when the loop reaches
