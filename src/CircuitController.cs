@@ -161,7 +161,6 @@ public class CircuitController : MonoBehaviour {
                 Time.timeScale = 0f;
                 GameOver.SetActive(true);
                 veoEmergente = true;
-                int minutosT = minutes, segundosT = seconds;
                 txtTiempoFinal.text = txtTime.text;
                 // Prize is 600 divided by finishing place: 1st gets 600, 2nd 300, 3rd 200.
                 // playerPosition starts at 1 and goes up by one for each computer rider already
@@ -175,7 +174,7 @@ public class CircuitController : MonoBehaviour {
 
                 //Grabo mejor resultado del circuito
                 int bestTime = PlayerPrefs.GetInt("C" + GlobalVars.gameCircuit + "_BestTimeInSeconds", -1);
-                int currentTime = (minutosT * 60) + segundosT;
+                int currentTime = (minutes * 60) + seconds;
                 if ((bestTime == -1) || (bestTime > currentTime))
                 {
                     PlayerPrefs.SetInt("C" + GlobalVars.gameCircuit + "_BestTimeInSeconds", currentTime);
