@@ -203,11 +203,6 @@ namespace UnityEngine
     public struct Quaternion
     {
         public Vector3 eulerAngles;
-
-        public static Quaternion Euler(Vector3 euler)
-        {
-            return new Quaternion { eulerAngles = euler };
-        }
     }
 
     public class WaitForSeconds
